@@ -1,0 +1,20 @@
+using Android.Util;
+using Bravatec.Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+
+namespace Bravatec.Xamarin.Droid
+{
+    public class LineSpacingLabelRenderer : LabelRenderer
+    {
+        protected LineSpacingLabel LineSpacingLabel { get; private set; }
+
+        protected override void OnElementChanged(ElementChangedEventArgs<global::Xamarin.Forms.Label> e)
+        {
+            base.OnElementChanged(e);
+            if (e.OldElement == null) LineSpacingLabel = (LineSpacingLabel)Element;
+            double lineSpacing = LineSpacingLabel.LineSpacing;
+            Control.SetLineSpacing(1, (float)lineSpacing);
+            UpdateLayout();
+        }
+    }
+}

@@ -1,0 +1,30 @@
+#pragma warning disable 1591
+
+namespace Zenvomex.Droid {
+	public partial class Resource {
+		
+		public partial class Style {
+			
+			static Style() {
+				Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Style() {
+			}
+		}
+		
+		public partial class Xml {
+			
+			// aapt resource value: 0x7f070000
+			public const int file_paths = 2131165184;
+			
+			static Xml() {
+				Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Xml() {
+			}
+		}
+	}
+}
+#pragma warning restore 1591
