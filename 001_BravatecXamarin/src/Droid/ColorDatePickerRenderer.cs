@@ -6,6 +6,8 @@ using Android.Views;
 using Android.Widget;
 using Android.Graphics.Drawables;
 
+[assembly: ExportRenderer(typeof(ColorDatePicker), typeof(Bravatec.Xamarin.Droid.ColorDatePickerRenderer))]
+
 namespace Bravatec.Xamarin.Droid
 {
     public class ColorDatePickerRenderer : DatePickerRenderer

@@ -12,6 +12,8 @@ using Xamarin.Forms.Platform.Android;
 using Environment = Android.OS.Environment;
 using Uri = Android.Net.Uri;
 
+[assembly: Dependency(typeof(Bravatec.Xamarin.Droid.Device))]
+
 namespace Bravatec.Xamarin.Droid
 {
     public class Device : IDevice
@@ -161,8 +163,7 @@ namespace Bravatec.Xamarin.Droid
             using (Intent intent = new Intent())
             {
                 intent.SetAction(Intent.ActionView);
-                intent.SetType(document.MimeType);
-                intent.SetData(Uri.FromFile(new Java.IO.File(args.FilePath)));
+                intent.SetDataAndType(Uri.FromFile(new Java.IO.File(args.FilePath)), document.MimeType);
 
                 try
                 {

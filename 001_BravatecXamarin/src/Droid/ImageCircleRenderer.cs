@@ -10,6 +10,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Color = Android.Graphics.Color;
 
+[assembly: ExportRenderer(typeof(ImageCircle), typeof(Bravatec.Xamarin.Droid.ImageCircleRenderer))]
+
 namespace Bravatec.Xamarin.Droid
 {
     public class ImageCircleRenderer : CachedImageRenderer

@@ -2,6 +2,8 @@ using Android.Util;
 using Bravatec.Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(LineSpacingLabel), typeof(Bravatec.Xamarin.Droid.LineSpacingLabelRenderer))]
+
 namespace Bravatec.Xamarin.Droid
 {
     public class LineSpacingLabelRenderer : LabelRenderer

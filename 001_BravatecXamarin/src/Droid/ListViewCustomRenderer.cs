@@ -12,6 +12,8 @@ using Xamarin.Forms.Platform.Android.AppCompat;
 using Color = Android.Graphics.Color;
 using String = System.String;
 
+[assembly: ExportRenderer(typeof(Xamarin.Forms.ListView), typeof(Bravatec.Xamarin.Droid.ListViewCustomRenderer))]
+
 namespace Bravatec.Xamarin.Droid
 {
     public class ListViewCustomRenderer : ListViewRenderer

@@ -7,6 +7,8 @@ using Android.Widget;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(PickerExtended), typeof(Bravatec.Xamarin.Droid.PickerExtendedRenderer))]
+
 namespace Bravatec.Xamarin.Droid
 {
 	public class PickerExtendedRenderer : PickerRenderer

@@ -10,6 +10,8 @@ using Android.Provider;
 using Bravatec.Xamarin.Forms;
 using Application = Xamarin.Forms.Application;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Bravatec.Xamarin.Droid.ShareIntent))]
+
 namespace Bravatec.Xamarin.Droid
 {
     public class ShareIntent : IShareable

@@ -1,6 +1,8 @@
 using Android.Webkit;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.WebView), typeof(Bravatec.Xamarin.Droid.WidgetWebViewRenderer))]
+
 namespace Bravatec.Xamarin.Droid
 {
     public class WidgetWebViewRenderer : WebViewRenderer

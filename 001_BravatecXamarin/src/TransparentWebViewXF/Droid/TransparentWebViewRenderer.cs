@@ -5,6 +5,8 @@ using TransparentWebViewXF.Droid;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(WebView), typeof(TransparentWebViewRenderer))]
+
 namespace TransparentWebViewXF.Droid
 {
     public class TransparentWebViewRenderer : WebViewRenderer

@@ -2,6 +2,8 @@ using Android.App;
 using Android.Content.PM;
 using Bravatec.Xamarin.Forms.Classes.Interfaces;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Bravatec.Xamarin.Forms.Droid.Dependencies.DeviceInfo))]
+
 namespace Bravatec.Xamarin.Forms.Droid.Dependencies
 {
     public class DeviceInfo : IDeviceInfo

@@ -1,0 +1,9 @@
+namespace Bravatec.Xamarin.Forms.Classes.Interfaces
+{
+    public interface IDeviceInfo
+    {
+        string GetCurrentVersion();
+
+        string GetBundleIdentifier();
+    }
+}
