@@ -21,7 +21,7 @@ var device = new Context { PackageName = "com.bravatec.example" };
 Android.App.Application.Context = device;
 Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.Create);
 Forms.Init(device, (Arg(0) == "webview2" ? typeof(TransparentWebViewXF.Droid.TransparentWebViewRenderer) : typeof(ShareIntent)).Assembly);
-var page = new ContentPage();
+var page = new ContentPage { Content = new StackLayout() };
 new Xamarin.Forms.Application { MainPage = page };
 Platform.SetPage(page);
 var phone = DependencyService.Get<IDevice>();
@@ -32,13 +32,15 @@ bool done = false;
 switch (Arg(0))
 {
     case "controls":
-        Render(new ColorDatePicker { TextColor = ColorArg(1) });
-        Render(new PickerExtended { BackgroundColor = ColorArg(6), TextColor = ColorArg(7), PlaceholderTextColor = ColorArg(8) });
-        Render(new LineSpacingLabel { LineSpacing = Number(2) });
-        Render(new Xamarin.Forms.ListView());
-        Render(new WebView());
+        var controls = ((StackLayout)page.Content).Children;
+        controls.Add(new ColorDatePicker { TextColor = ColorArg(1) });
+        controls.Add(new PickerExtended { BackgroundColor = ColorArg(6), TextColor = ColorArg(7), PlaceholderTextColor = ColorArg(8) });
+        controls.Add(new LineSpacingLabel { LineSpacing = Number(2) });
+        controls.Add(new Xamarin.Forms.ListView());
+        controls.Add(new WebView());
+        controls.Add(new ImageCircle { BorderColor = ColorArg(3), Source = ImageSource.FromFile(Arg(4)) });
         var drawing = Bitmap.CreateBitmap(300, 300, Bitmap.Config.Argb8888);
-        Render(new ImageCircle { BorderColor = ColorArg(3), Source = ImageSource.FromFile(Arg(4)) }).Draw(new Canvas(drawing));
+        controls.Select(Render).ToList().Last().Draw(new Canvas(drawing));
         using (var file = File.Create(Arg(5)))
             drawing.Compress(Bitmap.CompressFormat.Png, 100, file);
         break;
@@ -79,10 +81,10 @@ switch (Arg(0))
         Console.WriteLine($"version {info.GetCurrentVersion()}, bundle identifier {info.GetBundleIdentifier()}");
         break;
     case "settings":
-        Console.WriteLine($"saved: {args.Length > 2 && SettingsManager.Save(Arg(1), Arg(2))}, loaded: \"{SettingsManager.Load(Arg(1))}\"");
+        Console.WriteLine((args.Length > 2 ? $"saved: {SettingsManager.Save(Arg(1), Arg(2))}, " : "") + $"loaded: \"{SettingsManager.Load(Arg(1))}\"");
         break;
     case "password":
-        Console.WriteLine($"saved: {args.Length > 2 && SettingsManager.SavePassword(Arg(1), Arg(2))}, loaded: \"{SettingsManager.LoadPassword(Arg(1))}\"");
+        Console.WriteLine((args.Length > 2 ? $"saved: {SettingsManager.SavePassword(Arg(1), Arg(2))}, " : "") + $"loaded: \"{SettingsManager.LoadPassword(Arg(1))}\"");
         break;
     case "encrypt":
         string encrypted = SecurePassword.Encrypt(Arg(1), Arg(2));
@@ -117,7 +119,7 @@ device.SentBroadcasts.ForEach(intent => Console.WriteLine("broadcast sent: " + i
 device.ShownToasts.ForEach(toast => Console.WriteLine("toast shown: " + toast.Text));
 Platform.Alerts.ForEach(alert => Console.WriteLine($"alert shown: {alert.Title}: {alert.Message} [{alert.Accept} / {alert.Cancel}]"));
 
-// The platform renders the control on a 300 x 300 view; the state of its native view is printed.
+// The platform renders the control on a 300 x 300 view; its native view's state is printed.
 Android.Views.View Render(View control)
 {
     var renderer = Platform.CreateRenderer(control);

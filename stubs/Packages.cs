@@ -1,5 +1,4 @@
-// Replacements for packages no registry serves here: FFImageLoading's image, PCLStorage (files on this machine's disk,
-// written unbuffered), Plugin.Permissions; and a stand-in for App Center that records its calls and sends nothing.
+// Replacements for FFImageLoading, PCLStorage (unbuffered files on disk), Plugin.Permissions; a stand-in for App Center.
 using System;
 using System.IO;
 using System.Threading.Tasks;

@@ -1,5 +1,4 @@
-// Stand-in for the Android host: the device is a Context that records the activities started, broadcasts sent and
-// toasts shown.
+// Stand-in for the Android host: the device, a Context that records the activities, broadcasts and toasts.
 using System.Collections.Generic;
 using System.Linq;
 using Android.Content.PM;

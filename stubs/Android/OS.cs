@@ -1,5 +1,4 @@
-// Stand-in for the Android host: its API level, external storage (the folder that EXTERNAL_STORAGE names), media
-// store, networks, display metrics and resource ids.
+// Stand-in for the Android host's OS: API level, external storage (in EXTERNAL_STORAGE), media store, networks, ids.
 using System.IO;
 using Android.Content;
 using Android.Graphics;

@@ -1,5 +1,4 @@
-// Stand-in for the Android half of Xamarin.Forms: the renderer bases, the image source handlers, and the platform,
-// which makes renderers through the Registrar and answers alerts as the host chose.
+// Stand-in for the Android half of Xamarin.Forms: renderer bases, image source handlers, and the platform.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
