@@ -55,6 +55,7 @@ namespace PCLStorage
         Task<IFile> CreateFileAsync(string desiredName, CreationCollisionOption option);
     }
 
+    // The file system, and each of its folders and files: a path on this machine's disk. Folders open if they exist.
     public class FileSystem : IFolder, IFile
     {
         FileSystem(string path) => Path = path;
