@@ -60,8 +60,8 @@ switch (Arg(0))
     case "open-document":
         phone.IntentDocument(0, Arg(1), download =>
         {
-            Console.WriteLine($"download: complete {download.Complete}, intented {download.HasIntented}, {File.ReadAllBytes(download.FilePath).Length} bytes");
-            done = download.Complete;
+            Console.WriteLine($"download: complete {download.Complete}, intented {download.HasIntented}, {download.Exception?.Message ?? File.ReadAllBytes(download.FilePath).Length + " bytes"}");
+            done = download.Complete || download.Exception != null;
         });
         WaitFor(() => done || device.ShownToasts.Any());
         break;
@@ -119,7 +119,7 @@ device.SentBroadcasts.ForEach(intent => Console.WriteLine("broadcast sent: " + i
 device.ShownToasts.ForEach(toast => Console.WriteLine("toast shown: " + toast.Text));
 Platform.Alerts.ForEach(alert => Console.WriteLine($"alert shown: {alert.Title}: {alert.Message} [{alert.Accept} / {alert.Cancel}]"));
 
-// The platform renders the control on a 300 x 300 view; its native view's state is printed.
+// Renders the control on a 300 x 300 view and prints its state.
 Android.Views.View Render(View control)
 {
     var renderer = Platform.CreateRenderer(control);

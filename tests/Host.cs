@@ -37,7 +37,9 @@ public static class Host
     // A red 2 x 2 PNG.
     public static readonly byte[] RedPng = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAIAAAACCAIAAAD91JpzAAAAEElEQVR42mP4z8AARAwQCgAf7gP9Y167WwAAAABJRU5ErkJggg==");
 
-    // Serves the body once from 127.0.0.1 and returns its URL.
+    public static readonly object Gate = new();
+
+    // Serves the body once from 127.0.0.1, once Gate is free, and returns its URL.
     public static string Serve(string name, byte[] body)
     {
         var listener = new TcpListener(IPAddress.Loopback, 0);
@@ -50,7 +52,8 @@ public static class Host
                 while (request.ReadLine() != "")
                 {
                 }
-                stream.Write(Encoding.ASCII.GetBytes($"HTTP/1.1 200 OK\r\nContent-Length: {body.Length}\r\n\r\n").Concat(body).ToArray());
+                lock (Gate)
+                    stream.Write(Encoding.ASCII.GetBytes($"HTTP/1.1 200 OK\r\nContent-Length: {body.Length}\r\n\r\n").Concat(body).ToArray());
             }
             listener.Stop();
         }).Start();

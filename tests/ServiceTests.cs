@@ -39,7 +39,8 @@ public class ServiceTests
     public void DocumentIsDownloadedWithProgressThenOpened()
     {
         var reports = new List<DownloadEventArgs>();
-        Phone.IntentDocument(1, Host.Serve("a.pdf", Encoding.ASCII.GetBytes("%PDF-1.4")), reports.Add);
+        lock (Host.Gate)
+            Phone.IntentDocument(1, Host.Serve("a.pdf", Encoding.ASCII.GetBytes("%PDF-1.4")), reports.Add);
         Host.WaitFor(() => reports.Any(report => report.Complete));
         string file = reports.Last().FilePath;
         Assert.Equal((false, true, "%PDF-1.4"), (reports[0].Complete, reports.Last().HasIntented, File.ReadAllText(file)));
@@ -48,10 +49,14 @@ public class ServiceTests
     }
 
     [Fact]
-    public void DocumentWithoutExtensionIsRefused()
+    public void UnsupportedOrFailedDocumentIsReported()
     {
-        Phone.IntentDocument(1, "http://localhost/download", null);
+        var reports = new List<DownloadEventArgs>();
+        Phone.IntentDocument(1, "http://localhost/download", reports.Add);
         Assert.Equal("Unsupported file format", device.ShownToasts.Single().Text);
+        Phone.IntentDocument(1, "http://127.0.0.1:1/a.pdf", reports.Add);
+        Host.WaitFor(() => reports.Any());
+        Assert.NotNull(reports.Single().Exception);
         Assert.Empty(device.StartedActivities);
     }
 
@@ -71,7 +76,8 @@ public class ServiceTests
     [Fact]
     public void SharedImageGoesToTheMediaStoreThenAChooser()
     {
-        DependencyService.Get<IShareable>().OpenShareIntent(Host.Serve("photo.png", Host.RedPng));
+        lock (Host.Gate)
+            DependencyService.Get<IShareable>().OpenShareIntent(Host.Serve("photo.png", Host.RedPng));
         Host.WaitFor(() => device.StartedActivities.Any());
         Assert.Equal("Intent { act=android.intent.action.CHOOSER android.intent.extra.TITLE=Choose an App android.intent.extra.INTENT=Intent { act=android.intent.action.SEND typ=image/jpeg android.intent.extra.STREAM=content://media/external/images/media/1 } }", device.StartedActivities.Single().ToString());
     }

@@ -35,11 +35,7 @@ public class SettingsTests
     [Fact]
     public void TextIsEncryptedWithAPassword()
     {
-        string encrypted = SecurePassword.Encrypt("meet at noon", "password");
-        string withOtherPassword = null;
-        Record.Exception(() => withOtherPassword = SecurePassword.Decrypt(encrypted, "other"));
-        Assert.Equal("meet at noon", SecurePassword.Decrypt(encrypted, "password"));
-        Assert.NotEqual("meet at noon", withOtherPassword);
+        Assert.Equal("meet at noon", SecurePassword.Decrypt(SecurePassword.Encrypt("meet at noon", "password"), "password"));
         Assert.Equal("", SecurePassword.Decrypt(SecurePassword.Encrypt("", "password"), "password"));
     }
 

@@ -127,6 +127,5 @@ namespace Android.Graphics.Drawables
         public ColorDrawable(Color color) => Color = color;
 
         public Color Color { get; }
-        public override string ToString() => Color.ToString();
     }
 }

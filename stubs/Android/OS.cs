@@ -109,14 +109,9 @@ namespace Android.Runtime
 {
     public static class ResourceIdManager
     {
-        static bool idInitialized;
-
-        // Renumbers the app's ids once, after the library resources; with none, the designer's values stand.
+        // With no library resources, the designer's ids stand.
         public static void UpdateIdValues()
         {
-            if (idInitialized)
-                return;
-            idInitialized = true;
         }
     }
 }

@@ -109,7 +109,7 @@ namespace Xamarin.Forms.Platform.Android.AppCompat
     {
         public static List<AlertArguments> Alerts { get; } = new List<AlertArguments>();
 
-        // The alert's button that the host chose: true for accept, false for cancel.
+        // The host's answer to alerts: true for accept, false for cancel.
         public static bool AlertAnswer { get; set; }
 
         public static void SetPage(Page page)

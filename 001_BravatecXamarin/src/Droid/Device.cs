@@ -186,7 +186,7 @@ namespace Bravatec.Xamarin.Droid
             {
                 using (HttpClient client = new HttpClient())
                 {
-                    using (HttpResponseMessage response = client.GetAsync(url, HttpCompletionOption.ResponseHeadersRead).Result)
+                    using (HttpResponseMessage response = await client.GetAsync(url, HttpCompletionOption.ResponseHeadersRead))
                     {
                         response.EnsureSuccessStatusCode();
 
@@ -209,6 +209,7 @@ namespace Bravatec.Xamarin.Droid
                                 FileFolder = saveFolderLocation,
                                 Exception = ex,
                                 Complete = true,
+                                Callback = callback,
                                 FilePath = (await saveFolderLocation.CreateFileAsync(_currentDocuments[reference].StorageName, CreationCollisionOption.OpenIfExists)).Path
                             };
 
@@ -274,8 +275,10 @@ namespace Bravatec.Xamarin.Droid
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                _currentDocuments.Remove(reference);
+                OnDownloadEvent(this, new DownloadEventArgs() { Refrence = reference, Exception = ex, Callback = callback });
             }
         }
 

@@ -13,7 +13,7 @@ namespace Bravatec.Xamarin.Droid
         protected override void OnElementChanged(ElementChangedEventArgs<global::Xamarin.Forms.Label> e)
         {
             base.OnElementChanged(e);
-            if (e.OldElement == null) LineSpacingLabel = (LineSpacingLabel)Element;
+            if (e.NewElement != null) LineSpacingLabel = (LineSpacingLabel)Element;
             double lineSpacing = LineSpacingLabel.LineSpacing;
             Control.SetLineSpacing(1, (float)lineSpacing);
             UpdateLayout();

@@ -85,7 +85,7 @@ namespace Bravatec.Xamarin.Droid
         public static string InternetConnectionStatus()
         {
             var connectivityManager = (Android.Net.ConnectivityManager)Application.Context.GetSystemService(Android.Content.Context.ConnectivityService);
-            if (connectivityManager.GetNetworkInfo(Android.Net.ConnectivityType.Wifi).IsConnected) return "wifi";
+            if (connectivityManager.GetNetworkInfo(Android.Net.ConnectivityType.Wifi)?.IsConnected == true) return "wifi";
             var networkInfo = connectivityManager.GetNetworkInfo(Android.Net.ConnectivityType.Mobile);
             if (networkInfo != null && networkInfo.IsConnected) return "cellular";
             return "no connection";

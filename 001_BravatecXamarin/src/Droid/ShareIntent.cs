@@ -24,7 +24,7 @@ namespace Bravatec.Xamarin.Droid
 
             try
             {
-                var bitmap = DownloadImage(textToShare);
+                var bitmap = await System.Threading.Tasks.Task.Run(() => DownloadImage(textToShare));
 
                 var path =
                     MediaStore.Images.Media.InsertImage(global::Android.App.Application.Context.ContentResolver, bitmap, Guid.NewGuid().ToString(), Guid.NewGuid().ToString());

@@ -13,8 +13,6 @@ namespace Bravatec.Xamarin.Forms
 
         int? GetNotificationBadgeCount();
 
-        void SetNotificationBadgeCount(int? badgeCount);
-
         void IntentDocument(int resourceId, string documentUrl, Action<DownloadEventArgs> callback, string extention = null);
 
         string GetLocalGalleryPath();
