@@ -21,16 +21,16 @@ namespace Bravatec.Xamarin.Droid
         public Dictionary<Guid, IntentDocument> _currentDocuments = new Dictionary<Guid, IntentDocument>();
         public System.EventHandler<DownloadEventArgs> FileDownload;
 
-        private Android.Util.DisplayMetrics _displayMatrix => Android.App.Application.Context.Resources.DisplayMetrics;
+        private Android.Util.DisplayMetrics _displayMetrics => Android.App.Application.Context.Resources.DisplayMetrics;
 
         public double GetHeight()
         {
-            return ConvertPixelsToDp(_displayMatrix.HeightPixels);
+            return ConvertPixelsToDp(_displayMetrics.HeightPixels);
         }
 
         public double GetWidth()
         {
-            return ConvertPixelsToDp(_displayMatrix.WidthPixels);
+            return ConvertPixelsToDp(_displayMetrics.WidthPixels);
         }
 
         public async void SaveImageSourceToDevice(ImageSource source)
@@ -82,15 +82,12 @@ namespace Bravatec.Xamarin.Droid
                 return null;
             }
 
-            Bitmap image = await handler.LoadImageAsync(imageSource, Android.App.Application.Context);
-
-            return image;
+            return await handler.LoadImageAsync(imageSource, Android.App.Application.Context);
         }
 
         private int ConvertPixelsToDp(float pixelValue)
         {
-            var dp = (int)(pixelValue / _displayMatrix.Density);
-            return dp;
+            return (int)(pixelValue / _displayMetrics.Density);
         }
 
         public int? GetNotificationBadgeCount()
@@ -111,8 +108,7 @@ namespace Bravatec.Xamarin.Droid
 
             if (string.IsNullOrWhiteSpace(extention))
             {
-                Android.Widget.Toast t = Android.Widget.Toast.MakeText(global::Xamarin.Forms.Forms.Context, "Unsupported file format", Android.Widget.ToastLength.Short);
-                t.Show();
+                Android.Widget.Toast.MakeText(global::Xamarin.Forms.Forms.Context, "Unsupported file format", Android.Widget.ToastLength.Short).Show();
                 return;
             }
 
@@ -241,19 +237,17 @@ namespace Bravatec.Xamarin.Droid
                                         totalRead += read;
                                         totalReads += 1;
 
+                                        DownloadEventArgs args = new DownloadEventArgs()
                                         {
-                                            DownloadEventArgs args = new DownloadEventArgs()
-                                            {
-                                                Refrence = reference,
-                                                Complete = false,
-                                                FilePath = file.Path,
-                                                File = file,
-                                                FileFolder = saveFolderLocation,
-                                                Callback = callback
-                                            };
+                                            Refrence = reference,
+                                            Complete = false,
+                                            FilePath = file.Path,
+                                            File = file,
+                                            FileFolder = saveFolderLocation,
+                                            Callback = callback
+                                        };
 
-                                            OnDownloadEvent(this, args);
-                                        }
+                                        OnDownloadEvent(this, args);
                                     }
                                 }
                                 while (isMoreToRead);
@@ -284,10 +278,7 @@ namespace Bravatec.Xamarin.Droid
 
         public string GetLocalGalleryPath()
         {
-            string folderPath =
-                Environment.GetExternalStoragePublicDirectory(Environment.DirectoryDownloads)
-                    .AbsolutePath;
-            return folderPath;
+            return Environment.GetExternalStoragePublicDirectory(Environment.DirectoryDownloads).AbsolutePath;
         }
 
         public void LinkVideoToPhotos(string path)
@@ -300,17 +291,13 @@ namespace Bravatec.Xamarin.Droid
 
         public bool OldAPILevel()
         {
-            var currentapiVersion = Android.OS.Build.VERSION.SdkInt;
-            if (currentapiVersion < Android.OS.BuildVersionCodes.N) return true;
+            if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.N) return true;
             return false;
         }
 
         private void OnDownloadEvent(object sender, DownloadEventArgs args)
         {
-            // Copy to a temporary variable to be thread-safe.
-            EventHandler<DownloadEventArgs> mc = FileDownload;
-            if (mc != null)
-                mc(sender, args);
+            FileDownload?.Invoke(sender, args);
         }
     }
 }
