@@ -27,8 +27,8 @@ namespace Bravatec.Xamarin.Droid
 
             if (height > reqHeight || width > reqWidth)
             {
-                int halfHeight = (int)(height / 2);
-                int halfWidth = (int)(width / 2);
+                int halfHeight = height / 2;
+                int halfWidth = width / 2;
 
                 // Calculate the largest inSampleSize value that is a power of 2 and keeps both
                 // height and width larger than the requested height and width.

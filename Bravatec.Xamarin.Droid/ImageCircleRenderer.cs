@@ -22,7 +22,7 @@ namespace Bravatec.Xamarin.Droid
 
             if (e.OldElement == null)
             {
-                if ((int)Build.VERSION.SdkInt < 18)
+                if (Build.VERSION.SdkInt < BuildVersionCodes.JellyBeanMr2)
                 {
                     SetLayerType(LayerType.Software, null);
                 }

@@ -14,8 +14,7 @@ namespace Bravatec.Xamarin.Droid
         {
             base.OnElementChanged(e);
             if (e.NewElement != null) LineSpacingLabel = (LineSpacingLabel)Element;
-            double lineSpacing = LineSpacingLabel.LineSpacing;
-            Control.SetLineSpacing(1, (float)lineSpacing);
+            Control.SetLineSpacing(1, (float)LineSpacingLabel.LineSpacing);
             UpdateLayout();
         }
     }

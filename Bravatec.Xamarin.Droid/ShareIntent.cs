@@ -50,11 +50,9 @@ namespace Bravatec.Xamarin.Droid
 
                 var uri = Android.Net.Uri.Parse(path);
 
-                Intent sendIntent;
-
-                sendIntent = new Intent(Intent.ActionSend);
+                Intent sendIntent = new Intent(Intent.ActionSend);
                 sendIntent.SetType("image/jpeg");
-                sendIntent.PutExtra(Intent.ExtraStream, (IParcelable)uri);
+                sendIntent.PutExtra(Intent.ExtraStream, uri);
 
                 global::Xamarin.Forms.Forms.Context.StartActivity(Intent.CreateChooser(sendIntent, "Choose an App"));
                 Interlocked.Exchange(ref _isSharing, 0);

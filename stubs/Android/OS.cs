@@ -7,6 +7,7 @@ namespace Android.OS
 {
     public enum BuildVersionCodes
     {
+        JellyBeanMr2 = 18,
         N = 24
     }
 
