@@ -71,9 +71,9 @@ namespace Bravatec.Xamarin.Droid
             try
             {
                 Username = Username.Trim().ToLower();
-                var fileName = System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), Username);
+                var filePath = System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), Username);
                 string Encrypted = SecurePassword.Encrypt(Password, Username);
-                File.WriteAllText(fileName, Encrypted);
+                File.WriteAllText(filePath, Encrypted);
                 return true;
             }
             catch
